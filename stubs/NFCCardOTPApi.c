@@ -69,20 +69,17 @@ int readTokenInfo(const char *readers, uint8_t *rnd, uint8_t *alg, uint32_t *nIn
 
 int burnSeed(const char *readers, const char *seed, uint32_t nPeriod, uint32_t nOtpLen, uint8_t rnd)
 {
-    uint8_t bytes[sizeof seedBytes];
     size_t len = strlen(seed);
     (void)rnd;
 
     if (token(readers) == NULL)
         return NFCOTPCOMM_ERR_SDCONNECT;
-    if (len == 0 || len % 2 != 0 || len / 2 > sizeof bytes || strspn(seed, "0123456789abcdefABCDEF") != len)
+    if (len == 0 || len % 2 != 0 || len / 2 > sizeof seedBytes || strspn(seed, "0123456789abcdefABCDEF") != len)
         return NFCOTPCOMM_ERR_HEXTOBYTES;
     if (nPeriod == 0 || nOtpLen < 1 || nOtpLen > 9)
         return NFCOTPCOMM_ERR_PARAMS;
     for (size_t i = 0; i < len / 2; i++)
-        sscanf(seed + 2 * i, "%2hhx", &bytes[i]);
-
-    memcpy(seedBytes, bytes, len / 2);
+        sscanf(seed + 2 * i, "%2hhx", &seedBytes[i]);
     seedLen = len / 2;
     period = nPeriod;
     digits = nOtpLen;
