@@ -19,5 +19,6 @@ namespace EdgeProgrammerOne
         public static string FILE_DIALOG_WARNING = "[!] Unable to select keycode file.";
         public static string FILE_KEYCODE_INCORRECT = "[Error] Incorrect recorded keycode format";
         public static string RECORD_NOT_MATCHED = "[Error] Cannot find matched record";
+        public static string FILE_WRITE_ERROR = "[Error] Cannot write record to ";
     }
 }

@@ -244,9 +244,8 @@ namespace EdgeProgrammerOne
         private static long ToUnixTime(DateTime dateTime)
         {
             var timeSpan = (dateTime - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
-            // Rounds to the nearest second, with ties to even. A time less than half a second
-            // before a step boundary therefore counts in the next step.
-            return Convert.ToInt64(Math.Round(timeSpan.TotalSeconds));
+            // Floors to whole seconds, so a time within a step counts in that step.
+            return Convert.ToInt64(Math.Floor(timeSpan.TotalSeconds));
         }
     }
 }

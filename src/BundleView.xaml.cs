@@ -85,8 +85,8 @@ namespace EdgeProgrammerOne
                 // The seed is 40 hex chars (160 bits). The key slot is always 6, and the interval
                 // is the combo Tag, 30 or 60.
                 int iRetSeed = NFCApi.VALLAREN.BurnSeed(usedReader, programCode, UiInterval, writeKeySlot, bRan);
-                // The token is written before the file, so a failing file write leaves a
-                // programmed token with no record line.
+                // The token is written before the file, so when the file write fails the record
+                // line is shown in the console to be kept by hand.
                 if (iRetSeed == 170)
                 {
                     // Compile Program String
@@ -94,22 +94,31 @@ namespace EdgeProgrammerOne
 
                     // Read Keycode Records
                     String filePath = this.folderPathTxt.Text + "\\" + this.fileNameTxt.Text;
-                    // Creating the file here only adds the console notice, because AppendAllText
-                    // also creates a missing file.
-                    if (!File.Exists(filePath))
+                    try
                     {
-                        this.consoleTxtBox.AppendText(Environment.NewLine + "> Creating " + filePath + Environment.NewLine);
-                        File.WriteAllText(filePath, "");
-                    }
+                        // Creating the file here only adds the console notice, because AppendAllText
+                        // also creates a missing file.
+                        if (!File.Exists(filePath))
+                        {
+                            this.consoleTxtBox.AppendText(Environment.NewLine + "> Creating " + filePath + Environment.NewLine);
+                            File.WriteAllText(filePath, "");
+                        }
 
-                    // Append Program Record
-                    String appendStr = programStr + Environment.NewLine;
-                    // One line per token in the format AuditView parses. A comma inside the serial
-                    // would shift the fields there.
-                    File.AppendAllText(filePath, appendStr);
-                    this.consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.PROGRAM_SUCCESS);
-                    this.consoleTxtBox.AppendText(Environment.NewLine + programStr + Environment.NewLine);
-                    this.consoleTxtBox.AppendText(Environment.NewLine + "> Writing record to " + filePath);
+                        // Append Program Record
+                        String appendStr = programStr + Environment.NewLine;
+                        // One line per token in the format AuditView parses. A comma inside the serial
+                        // would shift the fields there.
+                        File.AppendAllText(filePath, appendStr);
+                        this.consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.PROGRAM_SUCCESS);
+                        this.consoleTxtBox.AppendText(Environment.NewLine + programStr + Environment.NewLine);
+                        this.consoleTxtBox.AppendText(Environment.NewLine + "> Writing record to " + filePath);
+                    }
+                    catch (Exception ex)
+                    {
+                        this.consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.PROGRAM_SUCCESS);
+                        this.consoleTxtBox.AppendText(Environment.NewLine + programStr + Environment.NewLine);
+                        this.consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.FILE_WRITE_ERROR + filePath + ": " + ex.Message);
+                    }
                 }
                 else
                 {
