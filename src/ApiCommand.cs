@@ -25,7 +25,7 @@ namespace EdgeProgrammerOne
             byte[] byrList = new byte[BUFF_LEN];
 
             // Processes
-            int result = NFCApi.VALLAREN.ListDevices(byrList, iBufferSize);
+            int result = NFCApi.NFCApiWrapper.ListDevices(byrList, iBufferSize);
             // Encoding.Default is the system ANSI code page, and trailing NUL padding is removed.
             string reader = Encoding.Default.GetString(byrList).TrimEnd('\0');
 
@@ -40,7 +40,7 @@ namespace EdgeProgrammerOne
             // Processes
             string usedReader = ConnectReader().Item2;
             // iRetSN is not read; callers detect failure by an empty serial string.
-            int iRetSN = NFCApi.VALLAREN.ReadTokenSN(usedReader, ByrSN);
+            int iRetSN = NFCApi.NFCApiWrapper.ReadTokenSN(usedReader, ByrSN);
             string serialNumber = Encoding.Default.GetString(ByrSN).TrimEnd('\0');
 
             return serialNumber;
@@ -58,7 +58,7 @@ namespace EdgeProgrammerOne
             // Processes
             string usedReader = ConnectReader().Item2;
             // byrKeySlot[0] is always 0, so this reads key slot 0.
-            int iRetNFC = NFCApi.VALLAREN.ReadTokenOTP(usedReader, byrKeySlot[0], byrOTP, UintCredBal, FreeMem, UsedMem);
+            int iRetNFC = NFCApi.NFCApiWrapper.ReadTokenOTP(usedReader, byrKeySlot[0], byrOTP, UintCredBal, FreeMem, UsedMem);
             string otp = Encoding.Default.GetString(byrOTP).TrimEnd('\0');
             
             return otp;
@@ -74,7 +74,7 @@ namespace EdgeProgrammerOne
             byte[] byrHWProtected = new byte[1];
 
             string usedReader = ConnectReader().Item2;
-            int iRetInfo = NFCApi.VALLAREN.ReadTokenInfo(usedReader, byrRN, byrKSMap, UintCredBal, byrAppletVersion, byrTagVersion, byrHWProtected);
+            int iRetInfo = NFCApi.NFCApiWrapper.ReadTokenInfo(usedReader, byrRN, byrKSMap, UintCredBal, byrAppletVersion, byrTagVersion, byrHWProtected);
 
             // This is the byte that BurnSeed receives as bRan. It is 0 if ReadTokenInfo leaves the
             // buffer untouched.

@@ -84,7 +84,7 @@ namespace EdgeProgrammerOne
             {
                 // The seed is 40 hex chars (160 bits). The key slot is always 6, and the interval
                 // is the combo Tag, 30 or 60.
-                int iRetSeed = NFCApi.VALLAREN.BurnSeed(usedReader, programCode, UiInterval, writeKeySlot, bRan);
+                int iRetSeed = NFCApi.NFCApiWrapper.BurnSeed(usedReader, programCode, UiInterval, writeKeySlot, bRan);
                 // The token is written before the file, so when the file write fails the record
                 // line is shown in the console to be kept by hand.
                 if (iRetSeed == 170)

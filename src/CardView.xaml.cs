@@ -62,7 +62,7 @@ namespace EdgeProgrammerOne
 
             // Only a result equal to NFCOTPCOMM_SUCC (0xAA) counts as success. Any other value
             // falls through to INFO_ERROR.
-            var result = VALLAREN.ReadTokenInfo(readerName, rnd, alg, nInterval, rtcType, versions, smallVer);
+            var result = NFCApiWrapper.ReadTokenInfo(readerName, rnd, alg, nInterval, rtcType, versions, smallVer);
 
             if (result == NFCRETURN.NFCOTPCOMM_SUCC)
             {
@@ -95,7 +95,7 @@ namespace EdgeProgrammerOne
             var apiSerialResult = ApiCommand.ConnectReader();
             var readerName = apiSerialResult.Item2;
 
-            var result = VALLAREN.ReadTokenOTP(readerName, rtcType[0], otp, nOtpLen, nInterval, tkTime);
+            var result = NFCApiWrapper.ReadTokenOTP(readerName, rtcType[0], otp, nOtpLen, nInterval, tkTime);
             // The OTP buffer is 10 bytes and any unused tail stays as zero bytes. TrimEnd removes
             // those, so a 6-digit code prints as 6 characters.
             var OtpVal = Encoding.Default.GetString(otp).TrimEnd('\0');

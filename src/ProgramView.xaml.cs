@@ -87,7 +87,7 @@ namespace EdgeProgrammerOne
             // reaches BurnSeed.
             if (keycode != null && FunctionalUtil.isHexdecimal(keycode))
             {
-                var result = VALLAREN.BurnSeed(readerName, keycode, interval, otp_length, rdn);
+                var result = NFCApiWrapper.BurnSeed(readerName, keycode, interval, otp_length, rdn);
                 if (result == NFCRETURN.NFCOTPCOMM_SUCC)
                 {
                     consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.PROGRAM_SUCCESS);

@@ -44,12 +44,12 @@ int ListDevices(uint8_t *readers, uint32_t buffsize)
     return NFCOTPCOMM_SUCC;
 }
 
-uint32_t readTokenSN(const char *readers, uint8_t *strial)
+uint32_t readTokenSN(const char *readers, uint8_t *serial)
 {
-    const char *serial = token(readers);
-    if (serial == NULL)
+    const char *tokenSerial = token(readers);
+    if (tokenSerial == NULL)
         return NFCOTPCOMM_ERR_SDCONNECT;
-    snprintf((char *)strial, 16, "%s", serial);
+    snprintf((char *)serial, 16, "%s", tokenSerial);
     return NFCOTPCOMM_SUCC;
 }
 

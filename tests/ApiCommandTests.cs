@@ -23,7 +23,7 @@ public class ApiCommandTests
         Assert.Equal("T0012345", ApiCommand.GetSerialNumber());
         Assert.Equal("", ApiCommand.GetCurrentOTP());
 
-        int burned = NFCApi.VALLAREN.BurnSeed(connection.Item2, "3132333435363738393031323334353637383930", 30, 6, ApiCommand.GetRandomNumber());
+        int burned = NFCApi.NFCApiWrapper.BurnSeed(connection.Item2, "3132333435363738393031323334353637383930", 30, 6, ApiCommand.GetRandomNumber());
         Assert.Equal(170, burned);
         Assert.Matches(@"^[0-9]{6}$", ApiCommand.GetCurrentOTP());
     }

@@ -28,7 +28,7 @@ namespace NFCApi
     /// P/Invoke entry points into NFCCardOTPApi.dll. All of them use the Cdecl calling convention,
     /// which must match the native exports or the stack is unbalanced.
     /// </summary>
-    public static class VALLAREN
+    public static class NFCApiWrapper
     {
         /// <summary>
         /// Fills the caller's byte buffer with reader names. buffsize tells the native side how
@@ -84,10 +84,10 @@ namespace NFCApi
         [DllImport("NFCCardOTPApi.dll",
                     EntryPoint = "readTokenSN",
                     CallingConvention = CallingConvention.Cdecl)]
-        // uint32_t readTokenSN(const char* readers, uint8_t *strial);
+        // uint32_t readTokenSN(const char* readers, uint8_t *serial);
         public static extern int ReadTokenSN(
             string readers,
-            [MarshalAs(UnmanagedType.LPArray, SizeConst = 16)] byte[] strial);
+            [MarshalAs(UnmanagedType.LPArray, SizeConst = 16)] byte[] serial);
 
 
         /// <summary>
