@@ -15,7 +15,8 @@ namespace EdgeProgrammerOne
         private const int BUFF_LEN = 256;
 
         /// <summary>
-        /// Item1 is the raw API return code, which the pages treat as success only when it is 170.
+        /// Item1 is the raw API return code, which the pages treat as success only when it is
+        /// NFCRETURN.NFCOTPCOMM_SUCC.
         /// Item2 is the reader name, empty if the buffer stayed zeroed.
         /// </summary>
         public static Tuple<int, string> ConnectReader()

@@ -101,8 +101,8 @@ namespace EdgeProgrammerOne
             int iRet = result.Item1;
             string reader = result.Item2;
 
-            // Only return code 170 counts as connected, the same test BundleView uses.
-            if (iRet == 170)
+            // Only NFCOTPCOMM_SUCC counts as connected, the same test BundleView uses.
+            if (iRet == NFCApi.NFCRETURN.NFCOTPCOMM_SUCC)
             {
                 this.consoleTxtBox.Text = ApiMessage.CONN_SUCCESS + reader;
             }

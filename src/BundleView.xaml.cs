@@ -38,7 +38,7 @@ namespace EdgeProgrammerOne
             int iRet = result.Item1;
             string reader = result.Item2;
 
-            if (iRet == 170)
+            if (iRet == NFCApi.NFCRETURN.NFCOTPCOMM_SUCC)
             {
                 this.consoleTxtBox.Text = ApiMessage.CONN_SUCCESS + reader;
             }
@@ -51,7 +51,7 @@ namespace EdgeProgrammerOne
 
         /// <summary>
         /// Order: make the seed, read the token's random byte, read the serial, burn the seed, then
-        /// log. A record is written only after BurnSeed returns 170.
+        /// log. A record is written only after BurnSeed returns NFCOTPCOMM_SUCC.
         /// </summary>
         private void ProgramBtn_Click(object sender, RoutedEventArgs e)
         {
@@ -87,7 +87,7 @@ namespace EdgeProgrammerOne
                 int iRetSeed = NFCApi.NFCApiWrapper.BurnSeed(usedReader, programCode, UiInterval, writeKeySlot, bRan);
                 // The token is written before the file, so when the file write fails the record
                 // line is shown in the console to be kept by hand.
-                if (iRetSeed == 170)
+                if (iRetSeed == NFCApi.NFCRETURN.NFCOTPCOMM_SUCC)
                 {
                     // Compile Program String
                     string programStr = serialNum + "," + programCode + "," + UiInterval;

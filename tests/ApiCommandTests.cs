@@ -12,7 +12,7 @@ public class ApiCommandTests
     public void ConnectsReadsSerialAndOtpAfterBurningSeed()
     {
         Tuple<int, string> connection = ApiCommand.ConnectReader();
-        Assert.Equal(170, connection.Item1);
+        Assert.Equal(NFCApi.NFCRETURN.NFCOTPCOMM_SUCC, connection.Item1);
         Assert.NotEmpty(connection.Item2);
         Assert.DoesNotContain("\0", connection.Item2);
 
@@ -24,7 +24,7 @@ public class ApiCommandTests
         Assert.Equal("", ApiCommand.GetCurrentOTP());
 
         int burned = NFCApi.NFCApiWrapper.BurnSeed(connection.Item2, "3132333435363738393031323334353637383930", 30, 6, ApiCommand.GetRandomNumber());
-        Assert.Equal(170, burned);
+        Assert.Equal(NFCApi.NFCRETURN.NFCOTPCOMM_SUCC, burned);
         Assert.Matches(@"^[0-9]{6}$", ApiCommand.GetCurrentOTP());
     }
 }
