@@ -40,8 +40,8 @@ namespace EdgeProgrammerOne
 
             // Processes
             string usedReader = ConnectReader().Item2;
-            // iRetSN is not read; callers detect failure by an empty serial string.
-            int iRetSN = NFCApi.NFCApiWrapper.ReadTokenSN(usedReader, ByrSN);
+            // The return code is not read; callers detect failure by an empty serial string.
+            NFCApi.NFCApiWrapper.ReadTokenSN(usedReader, ByrSN);
             string serialNumber = Encoding.Default.GetString(ByrSN).TrimEnd('\0');
 
             return serialNumber;
@@ -50,16 +50,16 @@ namespace EdgeProgrammerOne
         public static string GetCurrentOTP()
         {
             // Vars
-            byte[] byrKeySlot = new byte[1];
+            byte[] byrRtcType = new byte[1];
             byte[] byrOTP = new byte[10];
-            uint[] UintCredBal = new uint[1];
-            uint[] FreeMem = new uint[1];
-            uint[] UsedMem = new uint[1];
+            uint[] UintOtpLen = new uint[1];
+            uint[] UintInterval = new uint[1];
+            uint[] UintTkTime = new uint[1];
 
             // Processes
             string usedReader = ConnectReader().Item2;
-            // byrKeySlot[0] is always 0, so this reads key slot 0.
-            int iRetNFC = NFCApi.NFCApiWrapper.ReadTokenOTP(usedReader, byrKeySlot[0], byrOTP, UintCredBal, FreeMem, UsedMem);
+            // byrRtcType[0] is always 0, so the call gets RTC type 0.
+            NFCApi.NFCApiWrapper.ReadTokenOTP(usedReader, byrRtcType[0], byrOTP, UintOtpLen, UintInterval, UintTkTime);
             string otp = Encoding.Default.GetString(byrOTP).TrimEnd('\0');
             
             return otp;
@@ -68,14 +68,14 @@ namespace EdgeProgrammerOne
         public static byte GetRandomNumber()
         {
             byte[] byrRN = new byte[1];
-            byte[] byrKSMap = new byte[1];
-            uint[] UintCredBal = new uint[1];
-            byte[] byrAppletVersion = new byte[1];
-            byte[] byrTagVersion = new byte[1];
-            byte[] byrHWProtected = new byte[1];
+            byte[] byrAlg = new byte[1];
+            uint[] UintInterval = new uint[1];
+            byte[] byrRtcType = new byte[1];
+            byte[] byrVersions = new byte[1];
+            byte[] byrSmallVer = new byte[1];
 
             string usedReader = ConnectReader().Item2;
-            int iRetInfo = NFCApi.NFCApiWrapper.ReadTokenInfo(usedReader, byrRN, byrKSMap, UintCredBal, byrAppletVersion, byrTagVersion, byrHWProtected);
+            NFCApi.NFCApiWrapper.ReadTokenInfo(usedReader, byrRN, byrAlg, UintInterval, byrRtcType, byrVersions, byrSmallVer);
 
             // This is the byte that BurnSeed receives as bRan. It is 0 if ReadTokenInfo leaves the
             // buffer untouched.

@@ -88,7 +88,7 @@ namespace EdgeProgrammerOne
                 if (_currentPageViewModel != value)
                 {
                     _currentPageViewModel = value;
-                    OnPropertyChanged($"CurrentPageViewModel");
+                    OnPropertyChanged("CurrentPageViewModel");
                 }
             }
         }

@@ -91,7 +91,7 @@ namespace EdgeProgrammerOne
                     this.checkBtn.IsEnabled = true;
                 }
 
-                this.consoleTxtBox.Text = "> " + this.listLength.ToString() + " recorded data in " + fileName.ToString();
+                this.consoleTxtBox.Text = "> " + this.listLength.ToString() + " recorded data in " + fileName;
             }
         }
 
@@ -208,8 +208,8 @@ namespace EdgeProgrammerOne
 
             var unixTime = ToUnixTime(datetimeCalUTC);
             // Integer division floors the step. For example, 1000000059 / 30 gives 33333335.
-            var timestep = Convert.ToInt64(unixTime / interval);
-            var timestepbyte = BitConverter.GetBytes(timestep).ToArray();
+            var timestep = unixTime / interval;
+            var timestepbyte = BitConverter.GetBytes(timestep);
             
             // BitConverter uses the machine byte order (little-endian on x86/x64); reversing gives
             // the big-endian 8-byte counter.

@@ -17,7 +17,7 @@ namespace EdgeProgrammerOne
         {
             InitializeComponent();
             // The default folder is the working directory at the time this view is created.
-            this.folderPathTxt.Text = Directory.GetCurrentDirectory().ToString();
+            this.folderPathTxt.Text = Directory.GetCurrentDirectory();
             this.fileNameTxt.Text = "keycode_records.txt";
         }
 
@@ -67,8 +67,8 @@ namespace EdgeProgrammerOne
             // argument.
             byte bRan = ApiCommand.GetRandomNumber();
 
-            // Process KeySlot
-            UInt32 writeKeySlot = 6;
+            // Process OTP Length
+            UInt32 otpLength = 6;
 
             // Process Serial Number
             string serialNum = ApiCommand.GetSerialNumber();
@@ -82,9 +82,9 @@ namespace EdgeProgrammerOne
             // Process Programming Keycode
             if (programCode != null && FunctionalUtil.isHexdecimal(programCode))
             {
-                // The seed is 40 hex chars (160 bits). The key slot is always 6, and the interval
+                // The seed is 40 hex chars (160 bits). The code length is always 6, and the interval
                 // is the combo Tag, 30 or 60.
-                int iRetSeed = NFCApi.NFCApiWrapper.BurnSeed(usedReader, programCode, UiInterval, writeKeySlot, bRan);
+                int iRetSeed = NFCApi.NFCApiWrapper.BurnSeed(usedReader, programCode, UiInterval, otpLength, bRan);
                 // The token is written before the file, so when the file write fails the record
                 // line is shown in the console to be kept by hand.
                 if (iRetSeed == NFCApi.NFCRETURN.NFCOTPCOMM_SUCC)

@@ -57,8 +57,7 @@ namespace EdgeProgrammerOne
             // from whichever reader is connected now. The connect status returned here is not
             // checked.
             var serialNumber = ApiCommand.GetSerialNumber();
-            var apiSerialResult = ApiCommand.ConnectReader();
-            var readerName = apiSerialResult.Item2;
+            var readerName = ApiCommand.ConnectReader().Item2;
 
             // Only a result equal to NFCOTPCOMM_SUCC (0xAA) counts as success. Any other value
             // falls through to INFO_ERROR.
@@ -92,8 +91,7 @@ namespace EdgeProgrammerOne
             uint[] nOtpLen = new uint[1];
             uint[] nInterval = new uint[1];
             uint[] tkTime = new uint[1];
-            var apiSerialResult = ApiCommand.ConnectReader();
-            var readerName = apiSerialResult.Item2;
+            var readerName = ApiCommand.ConnectReader().Item2;
 
             var result = NFCApiWrapper.ReadTokenOTP(readerName, rtcType[0], otp, nOtpLen, nInterval, tkTime);
             // The OTP buffer is 10 bytes and any unused tail stays as zero bytes. TrimEnd removes

@@ -80,8 +80,7 @@ namespace EdgeProgrammerOne
             uint otp_length = 6;
             var rdn = ApiCommand.GetRandomNumber();
 
-            var apiSerialResult = ApiCommand.ConnectReader(); 
-            var readerName = apiSerialResult.Item2;
+            var readerName = ApiCommand.ConnectReader().Item2;
 
             // The hex check runs even for converted base32 input. Non-hex or null text never
             // reaches BurnSeed.
