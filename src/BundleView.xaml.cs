@@ -94,6 +94,7 @@ namespace EdgeProgrammerOne
 
                     // Read Keycode Records
                     String filePath = this.folderPathTxt.Text + "\\" + this.fileNameTxt.Text;
+                    string writeError = null;
                     try
                     {
                         // Creating the file here only adds the console notice, because AppendAllText
@@ -109,16 +110,17 @@ namespace EdgeProgrammerOne
                         // One line per token in the format AuditView parses. A comma inside the serial
                         // would shift the fields there.
                         File.AppendAllText(filePath, appendStr);
-                        this.consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.PROGRAM_SUCCESS);
-                        this.consoleTxtBox.AppendText(Environment.NewLine + programStr + Environment.NewLine);
-                        this.consoleTxtBox.AppendText(Environment.NewLine + "> Writing record to " + filePath);
                     }
                     catch (Exception ex)
                     {
-                        this.consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.PROGRAM_SUCCESS);
-                        this.consoleTxtBox.AppendText(Environment.NewLine + programStr + Environment.NewLine);
-                        this.consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.FILE_WRITE_ERROR + filePath + ": " + ex.Message);
+                        writeError = ex.Message;
                     }
+                    this.consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.PROGRAM_SUCCESS);
+                    this.consoleTxtBox.AppendText(Environment.NewLine + programStr + Environment.NewLine);
+                    if (writeError == null)
+                        this.consoleTxtBox.AppendText(Environment.NewLine + "> Writing record to " + filePath);
+                    else
+                        this.consoleTxtBox.AppendText(Environment.NewLine + ApiMessage.FILE_WRITE_ERROR + filePath + ": " + writeError);
                 }
                 else
                 {
